@@ -1,0 +1,12 @@
+// Stand-in for Photon PUN: an RPC runs at once on this one client.
+using UnityEngine;
+
+namespace Photon.Pun;
+
+public enum RpcTarget { All }
+
+public class PhotonView : MonoBehaviour
+{
+    public void RPC(string methodName, RpcTarget target, params object[] parameters) =>
+        gameObject.Components.ForEach(component => component.Call(methodName, parameters));
+}
