@@ -24,6 +24,6 @@ public abstract class BaseUnityPlugin : MonoBehaviour
 
 public class ManualLogSource
 {
-    public void LogInfo(object data) => Console.WriteLine("[Info] " + data);
-    public void LogError(object data) => Console.WriteLine("[Error] " + data);
+    public void LogInfo(object data) => Console.WriteLine(data);
+    public void LogError(object data) => Console.Error.WriteLine(data);
 }

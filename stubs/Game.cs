@@ -1,4 +1,4 @@
-// Stand-in for the game's own classes that the plug-in uses.
+// Stand-in for the game's classes that the plug-in uses.
 using System.Collections.Generic;
 using Photon.Pun;
 using UnityEngine;

@@ -8,5 +8,5 @@ public enum RpcTarget { All }
 public class PhotonView : MonoBehaviour
 {
     public void RPC(string methodName, RpcTarget target, params object[] parameters) =>
-        gameObject.Components.ForEach(component => component.Call(methodName, parameters));
+        gameObject.Components.ForEach(c => c.Call(methodName, parameters));
 }

@@ -15,7 +15,7 @@ public class Object
     public string name;
     public HideFlags hideFlags;
 
-    // No scene is ever unloaded here.
+    // No scene is unloaded here.
     public static void DontDestroyOnLoad(Object target) { }
 }
 
@@ -25,8 +25,7 @@ public class MonoBehaviour : Object
 
     // Messages are called by name, private ones too.
     internal void Call(string method, params object[] args) =>
-        GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            ?.Invoke(this, args);
+        GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
 }
 
 public class GameObject : Object
@@ -49,7 +48,7 @@ public class GameObject : Object
     }
 }
 
-/// <summary>Runs a frame: the keys given are held in it, then every Update runs.</summary>
+/// <summary>Runs a frame: the keys given are held, then every Update runs.</summary>
 public static class Engine
 {
     public static void RunFrame(params KeyCode[] held)
@@ -95,7 +94,7 @@ public static class Physics
 {
     public static readonly List<(Vector3 min, Vector3 max)> Solids = new();
 
-    // Clips the segment to each box axis by axis; where it stays still, ±infinity keeps or drops it.
+    // Clips the segment axis by axis; where it stays still, ±infinity keeps or drops the box.
     public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Solids.Any(box =>
     {
         float enter = 0, leave = 1;

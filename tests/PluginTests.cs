@@ -20,7 +20,7 @@ public class PluginTests
         File.Delete(Settings);
         Console.SetOut(log);
         Island.Set(1, true);
-        (player, friend) = (Character.AllCharacters[0], Character.AllCharacters[1]);
+        (player, friend) = (Character.localCharacter, Character.AllCharacters[1]);
     }
 
     private static void Press(KeyCode key = KeyCode.F9) => Engine.RunFrame(key);
@@ -38,7 +38,7 @@ public class PluginTests
         Assert.Contains(GameObject.All, o => o.name == "SummonStatue key");
     }
 
-    // Blocked: no ground below the first spot, a wall before the second, and a ceiling.
+    // Blocked: no ground under the first spot, a wall before the second, a ceiling.
     [Theory]
     [InlineData(false, "(0.75, 2.50, 0.00)(-0.75, 2.50, -0.00)")]
     [InlineData(true, "(0.00, 1.00, 0.00)(0.00, 1.00, 0.00)")]
@@ -73,18 +73,22 @@ public class PluginTests
         Assert.Equal(f8Revives, !friend.data.dead);
     }
 
-    // The idol in an item slot (1), the temporary full slot (2) or nowhere (0).
+    // The idol in an item slot (1), the temporary full slot (2), nowhere (0); off the island (3), dead (4).
     [Theory]
     [InlineData(1, true)]
     [InlineData(2, true)]
     [InlineData(0, false)]
-    public void TheIdolCountsInEverySlot(int idol, bool revives)
+    [InlineData(3, false)]
+    [InlineData(4, false)]
+    public void SummonNeedsTheIdolTheIslandAndLife(int state, bool revives)
     {
         var slot = new ItemSlot { prefab = player.data.currentItem };
-        player.data.currentItem = null;
-        player.player = idol == 1
+        player.data.currentItem = state > 2 ? slot.prefab : null;
+        player.player = state == 1
             ? new Player { itemSlots = new[] { null, slot } }
-            : new Player { tempFullSlot = idol == 2 ? slot : null };
+            : new Player { tempFullSlot = state == 2 ? slot : null };
+        GameHandler.IsOnIsland = state != 3;
+        player.data.dead = state == 4;
         Island.Load();
         Press();
         Assert.Equal(revives, !friend.data.dead);
