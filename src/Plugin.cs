@@ -2,6 +2,7 @@ using BepInEx;
 using BepInEx.Configuration;
 using Photon.Pun;
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace SummonStatue
@@ -98,7 +99,7 @@ namespace SummonStatue
 
             // The whole list is gathered before any revive is sent, so the count used for the
             // angles stays fixed during the loop.
-            var dead = new System.Collections.Generic.List<Character>();
+            var dead = new List<Character>();
             foreach (var c in Character.AllCharacters)
             {
                 // A character without a photonView cannot receive the RPC, so it is left out.

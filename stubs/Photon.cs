@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN: an RPC runs at once on this one client.
+// Stand-in for Photon PUN: an RPC runs at once on this client.
 using UnityEngine;
 
 namespace Photon.Pun;
